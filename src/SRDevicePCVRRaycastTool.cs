@@ -1,6 +1,8 @@
 using UnityEngine;
 using SRInputDeviceLib;
 
+namespace SRInputDeviceLib;
+
 /// <summary>
 /// 鼠标移动方式：水平或垂直方向
 /// </summary>

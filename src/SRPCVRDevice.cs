@@ -1,4 +1,5 @@
 using UnityEngine;
+using SRInputDeviceLib;
 /// <summary>
 /// 设置单例模式泛型
 /// </summary>

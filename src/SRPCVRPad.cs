@@ -148,13 +148,13 @@ class SRPCVRPad : ISRDeviceGamePad
     /// </summary>
     public int GetControlIndex(Transform target)
     {
-        // Only mouse and keyboard control types give an index, namely the enum value; any other
-        // type gives -1.
+        // Only the hand control types give an index, namely the enum value (the hand's controller
+        // ID); camera mode gives -1.
         var tm = SRSingleton<SRPCVRDevice>.Instance._ctrlType;
         switch (tm)
         {
-            case PcControllerType.MouseCrltType:
-            case PcControllerType.KeyBoardCrltType:
+            case SRPCVRCtrlType.LEFTHAND:
+            case SRPCVRCtrlType.RIGHTHAND:
                 return (int)tm;
             default:
                 break;

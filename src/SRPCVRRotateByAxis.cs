@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using SRInputDeviceLib;
 
 /// <summary>
 /// 控制物体绕自身坐标轴的旋转
