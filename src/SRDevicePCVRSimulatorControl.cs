@@ -125,9 +125,6 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
 
 
 
-    /// <summary>
-    /// The direction argument is accepted but never passed to the component.
-    /// </summary>
     private void AddRoateByAxisComponent(GameObject gObject, SRInputDeviceLib.SRRotateType rType, bool flag = true, float fSpeed = 1f, SRInputDeviceLib.SRAxisXRotateDirectType axisRoateType = SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION, params SRKeyCodeDataGroup[] keycodes)
     {
         if (gObject != null)
@@ -141,6 +138,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
             }
 
             phControl.RotateType = rType;
+            phControl.AxisYRoateDirectType = axisRoateType;
             phControl.RotateSpeed = fSpeed;
             phControl.SetKeyCodesToCtrlRotate(keycodes);
             phControl.Enable = flag;
