@@ -1,4 +1,5 @@
 using System;
+using Autofac;
 using SRInputDeviceLib;
 using UnityEngine;
 using Xunit;
@@ -26,7 +27,7 @@ public abstract class World : IDisposable
 
     protected static ISRDeviceMainInput NewCamera()
     {
-        return Autofac.ResolutionExtensions.ResolveKeyed<ISRDeviceMainInput>(DependencyInjection.Container, "SRDevicePCVRInput");
+        return DependencyInjection.Container.ResolveKeyed<ISRDeviceMainInput>("SRDevicePCVRInput");
     }
 
     protected static void Near(Vector3 expected, Vector3 actual)

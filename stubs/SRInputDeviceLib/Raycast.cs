@@ -39,12 +39,12 @@ namespace SRInputDeviceLib
     public static class SRRaycasterFactory
     {
         /// <summary>
-        /// Adds a raycaster of the mode to the object; destroying it calls onRemove.
+        /// Adds a raycaster to the object; destroying it calls onRemove. With nothing to cast
+        /// into, every mode is the same plain raycaster.
         /// </summary>
         public static ISRRaycaster createRay(SRRaycastMode mode, GameObject gameObject, Action onRemove)
         {
             SRRaycaster raycaster = gameObject.AddComponent<SRRaycaster>();
-            raycaster.Mode = mode;
             raycaster.onRemove = onRemove;
             return raycaster;
         }
@@ -53,8 +53,6 @@ namespace SRInputDeviceLib
     public class SRRaycaster : MonoBehaviour, ISRRaycaster
     {
         internal Action onRemove;
-
-        public SRRaycastMode Mode { get; internal set; }
 
         public List<SRRaycastMethodMode> raycastMethodContainer { get; } = new List<SRRaycastMethodMode>();
 
