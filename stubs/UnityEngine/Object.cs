@@ -145,7 +145,7 @@ namespace UnityEngine
             {
                 if (found != null)
                 {
-                    break;
+                    return found;
                 }
                 found = child.gameObject.GetComponentInChildren<T>();
             }
@@ -160,7 +160,7 @@ namespace UnityEngine
         {
             bool fromRoot = name.StartsWith("/");
             string[] parts = name.TrimStart('/').Split('/', 2);
-            foreach (GameObject go in all.ToList())
+            foreach (GameObject go in all)
             {
                 if (go.name != parts[0] || (fromRoot && go.transform.parent != null))
                 {

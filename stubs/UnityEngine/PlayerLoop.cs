@@ -17,7 +17,7 @@ namespace UnityEngine
             Time.unscaledDeltaTime = deltaTime;
             List<MonoBehaviour> behaviours = GameObject.all.Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started).ToList())
+            foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
             {
                 if (Runs(behaviour))
                 {
