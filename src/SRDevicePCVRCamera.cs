@@ -489,8 +489,7 @@ public class SRDevicePCVRCamera : ISRDeviceMainInput
         // The camera object may be a child of the new root, so Show/Hide can toggle a different
         // object than the root.
         m_cameraObject = m_culCamera.gameObject;
-        // Uses the camera just found; existing raycasters are kept and only re-enabled, not
-        // rebuilt on the new camera.
+        // Uses the camera just found; raycasters on an earlier camera are rebuilt on this one.
         EnableRaycaster = true;
 
         if (callback != null)
@@ -870,7 +869,16 @@ public class SRDevicePCVRCamera : ISRDeviceMainInput
     #region Raycast
     void SetRaycasterEnable(bool enable)
     {
-        // Created only once per mode; later calls only toggle enabled.
+        // Raycasters built on another camera are destroyed, and their removal callbacks drop them,
+        // so that they are built again on m_culCamera below.
+        foreach (ISRRaycaster raycaster in new List<ISRRaycaster>(dicraycast.Values))
+        {
+            if (raycaster is Component built && built.gameObject != m_culCamera.gameObject)
+            {
+                GameObject.DestroyImmediate(built);
+            }
+        }
+        // Created once per mode and camera; later calls only toggle enabled.
         if (false == dicraycast.ContainsKey(SRRaycastMode.POINT))
         {
             // Throws if m_culCamera is null, which is why a camera must be found before

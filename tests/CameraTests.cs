@@ -81,7 +81,7 @@ public class CameraTests : World
 
     /// <summary>
     /// J5: SetCamera takes an object whose Camera is on it or on a child; Show and Hide toggle the
-    /// camera object.
+    /// camera object; the raycasters move to a newly set camera.
     /// </summary>
     [Fact]
     public void SetCameraTakesAnObjectWithACamera()
@@ -106,7 +106,15 @@ public class CameraTests : World
         Assert.True(eye.activeSelf);
         Assert.True(camera.SetCamera(eye));
         Assert.Same(eye, camera.Root);
+
+        GameObject other = new GameObject("Other");
+        other.AddComponent<Camera>();
+        Assert.True(camera.SetCamera(other));
+        Assert.Same(other, ((Component)camera.Raycaster(SRRaycastMode.POINT)).gameObject);
+        Assert.Same(other, ((Component)camera.Raycaster(SRRaycastMode.CONE)).gameObject);
+        Assert.Null(eye.GetComponent<SRRaycaster>());
         GameObject.DestroyImmediate(holder);
+        GameObject.DestroyImmediate(other);
     }
 
     /// <summary>
