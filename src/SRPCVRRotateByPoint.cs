@@ -141,13 +141,12 @@ public class SRPCVRRotateByPoint : MonoBehaviour
 
                 break;
             case SRRotateType.Y:
-                // Horizontal mouse movement rolls the object around its negative forward axis
-                // rather than yawing it.
-                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, -_contrllerGo.transform.forward, RotateSpeed * rotate_horizontal);
+                // Horizontal mouse movement yaws the object around its up axis.
+                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.up, RotateSpeed * rotate_horizontal);
                 break;
             case SRRotateType.XY:
-                // Pitch is applied first, so the roll that follows uses the forward axis after
-                // that pitch.
+                // Pitch is applied first, so the yaw that follows uses the up axis after that
+                // pitch.
                 if (AxisXRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                 {
                     _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.right, RotateSpeed * rotate_vertical);
@@ -156,7 +155,7 @@ public class SRPCVRRotateByPoint : MonoBehaviour
                 {
                     _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, -_contrllerGo.transform.right, RotateSpeed * rotate_vertical);
                 }
-                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, -_contrllerGo.transform.forward, RotateSpeed * rotate_horizontal);
+                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.up, RotateSpeed * rotate_horizontal);
                 break;
         }
     }

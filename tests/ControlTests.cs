@@ -134,7 +134,8 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J13: with Shift and the left button held, the mouse turns the active hand's model.
+    /// J13: with Shift and the left button held, the mouse turns the active hand's model: up and
+    /// down pitch it, left and right yaw it about its own up axis (XY and Y modes).
     /// </summary>
     [Fact]
     public void ShiftAndLeftButtonTurnTheHandModel()
@@ -143,9 +144,16 @@ public class ControlTests : World
         Step("LeftAlt");
         Step("LeftShift Mouse0 mouse=0,1");
         Angles(new Vector3(10f, 0f, 0f), model.localEulerAngles);
+        Vector3 up = model.up;
         Step("LeftShift Mouse0 mouse=1,0");
-        Angles(new Vector3(10f, 0f, -10f), model.localEulerAngles);
+        Near(up, model.up);
+        Near(new Vector3(0.1736f, -0.1710f, 0.9698f), model.forward);
+        Vector3 turned = model.localEulerAngles;
         Step("mouse=1,1");
-        Angles(new Vector3(10f, 0f, -10f), model.localEulerAngles);
+        Angles(turned, model.localEulerAngles);
+
+        rig.Find("Rotater/RightHand").gameObject.GetComponent<SRPCVRRotateByPoint>().RotateType = SRInputDeviceLib.SRRotateType.Y;
+        Step("LeftShift Mouse0 mouse=1,0");
+        Near(up, model.up);
     }
 }
