@@ -87,7 +87,12 @@ public class SRDevicePCVRInput : SRDeviceInputBase
     {
         base.Update();
         var ls = SRVLInputManager.GetActiveDevicePartManager()?.GetDevicePartsByType<ISRDeviceGamePad>();
-        // Each part is cast to ISRDeviceGamePad, and Process runs once per frame per pad.
+        // Each part is cast to ISRDeviceGamePad, and Process runs once per frame per pad; with no
+        // active part manager there is no pad.
+        if (ls == null)
+        {
+            return;
+        }
         foreach (var gamePad in ls)
         {
             ((ISRDeviceGamePad)gamePad).Process();
@@ -144,10 +149,10 @@ public class SRDevicePCVRInput : SRDeviceInputBase
 
     public override int GetControllerIndex(Transform target)
     {
-        // Reads both models' transforms, so both must exist. Any other transform gives -1.
-        if (target == SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform)
+        // A missing model matches no transform. Any other transform gives -1.
+        if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModle != null && target == SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform)
             return 1;
-        else if (target == SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform)
+        else if (SRSingleton<SRPCVRDevice>.Instance.RightHandModle != null && target == SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform)
             return 2;
         return -1;
     }

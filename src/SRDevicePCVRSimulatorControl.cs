@@ -157,6 +157,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
             }
             phControl.ContrllerGo = ctrlGo;
             phControl.RotateType = rType;
+            phControl.AxisXRoateDirectType = axisRoateType;
             phControl.RotateSpeed = fSpeed;
             phControl.SetKeyCodesToCtrlRotate(keycodes);
             phControl.Enable = flag;
