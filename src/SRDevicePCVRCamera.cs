@@ -266,8 +266,8 @@ public class SRDevicePCVRCamera : ISRDeviceMainInput
         _leftWand = SRSingleton<SRPCVRDevice>.Instance.LeftHand;
         _rightWand = SRSingleton<SRPCVRDevice>.Instance.RightHand;
         // _leftWandModel and _rightWandModel are not read anywhere else in this class.
-        _leftWandModel = SRSingleton<SRPCVRDevice>.Instance.RightHandModle; //调换左右手（因为AddPrefab后，左右手名称相反）
-        _rightWandModel = SRSingleton<SRPCVRDevice>.Instance.LeftHandModle;
+        _leftWandModel = SRSingleton<SRPCVRDevice>.Instance.RightHandModel; //调换左右手（因为AddPrefab后，左右手名称相反）
+        _rightWandModel = SRSingleton<SRPCVRDevice>.Instance.LeftHandModel;
         
         cameraRoot.transform.SetParent(m_root.transform);
         // Scaler and rotator are the same object, so scaling and rotating act on one transform.

@@ -102,7 +102,7 @@ public class SRDevicePCVRInput : SRDeviceInputBase
     public bool GetGamePadPosition(int index, out Vector3 position)
     {
         // Fails for any index unless both hand models exist, even when only one is asked for.
-        if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModle == null || SRSingleton<SRPCVRDevice>.Instance.RightHandModle == null)
+        if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModel == null || SRSingleton<SRPCVRDevice>.Instance.RightHandModel == null)
         {
             position = Vector3.zero;
             return false;
@@ -110,12 +110,12 @@ public class SRDevicePCVRInput : SRDeviceInputBase
 
         if (index == 1)
         {
-            position = SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform.position;
+            position = SRSingleton<SRPCVRDevice>.Instance.LeftHandModel.transform.position;
             return true;
         }
         else if (index == 2)
         {
-            position = SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform.position;
+            position = SRSingleton<SRPCVRDevice>.Instance.RightHandModel.transform.position;
             return true;
         }
 
@@ -126,18 +126,18 @@ public class SRDevicePCVRInput : SRDeviceInputBase
     {
         if (index == 1)
         {
-            if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModle != null)
+            if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModel != null)
             {
                 // The ray points along the model's up axis, not its forward axis.
-                ray = new Ray(SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform.position, SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform.up);
+                ray = new Ray(SRSingleton<SRPCVRDevice>.Instance.LeftHandModel.transform.position, SRSingleton<SRPCVRDevice>.Instance.LeftHandModel.transform.up);
                 return true;
             }
         }
         else if (index == 2)
         {
-            if (SRSingleton<SRPCVRDevice>.Instance.RightHandModle != null)
+            if (SRSingleton<SRPCVRDevice>.Instance.RightHandModel != null)
             {
-                ray = new Ray(SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform.position, SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform.up);
+                ray = new Ray(SRSingleton<SRPCVRDevice>.Instance.RightHandModel.transform.position, SRSingleton<SRPCVRDevice>.Instance.RightHandModel.transform.up);
                 return true;
             }
         }
@@ -150,9 +150,9 @@ public class SRDevicePCVRInput : SRDeviceInputBase
     public override int GetControllerIndex(Transform target)
     {
         // A missing model matches no transform. Any other transform gives -1.
-        if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModle != null && target == SRSingleton<SRPCVRDevice>.Instance.LeftHandModle.transform)
+        if (SRSingleton<SRPCVRDevice>.Instance.LeftHandModel != null && target == SRSingleton<SRPCVRDevice>.Instance.LeftHandModel.transform)
             return 1;
-        else if (SRSingleton<SRPCVRDevice>.Instance.RightHandModle != null && target == SRSingleton<SRPCVRDevice>.Instance.RightHandModle.transform)
+        else if (SRSingleton<SRPCVRDevice>.Instance.RightHandModel != null && target == SRSingleton<SRPCVRDevice>.Instance.RightHandModel.transform)
             return 2;
         return -1;
     }

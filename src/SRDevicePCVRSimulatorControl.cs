@@ -19,8 +19,8 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
 {
     private GameObject _cameraRoot = null;
     private GameObject _cameraGo = null;
-    private GameObject _lefthandModle = null;
-    private GameObject _righthandModle = null;
+    private GameObject _lefthandModel = null;
+    private GameObject _righthandModel = null;
     private GameObject _lefthand = null;
     private GameObject _righthand = null;
 
@@ -32,13 +32,13 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
     {
         _cameraGo = cameraGo;
     }
-    public void SetLeftHandModel(GameObject lefthandmodle)
+    public void SetLeftHandModel(GameObject lefthandmodel)
     {
-        _lefthandModle = lefthandmodle;
+        _lefthandModel = lefthandmodel;
     }
-    public void SetRightHandModel(GameObject righthandmodle)
+    public void SetRightHandModel(GameObject righthandmodel)
     {
-        _righthandModle = righthandmodle;
+        _righthandModel = righthandmodel;
     }
     public void SetLeftHand(GameObject lefthandGo)
     {
@@ -68,7 +68,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
 
         // Hands rotate about their model only while LeftShift or the left mouse button is held;
         // they start disabled.
-        AddRoateByPointComponent(_lefthand, SRInputDeviceLib.SRRotateType.XY, _lefthandModle, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
+        AddRoateByPointComponent(_lefthand, SRInputDeviceLib.SRRotateType.XY, _lefthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
                                 new SRKeyCodeDataGroup[]
                                  {
                                      new SRKeyCodeDataGroup
@@ -84,7 +84,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
                                  });
 
 
-        AddRoateByPointComponent(_righthand, SRInputDeviceLib.SRRotateType.XY, _righthandModle, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
+        AddRoateByPointComponent(_righthand, SRInputDeviceLib.SRRotateType.XY, _righthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
                               new SRKeyCodeDataGroup[]
                                 {
                                      new SRKeyCodeDataGroup

@@ -78,11 +78,11 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
     /// <summary>
     /// 左手柄外观模型
     /// </summary>
-    public GameObject LeftHandModle;
+    public GameObject LeftHandModel;
     /// <summary>
     /// 右手柄外观模型
     /// </summary>
-    public GameObject RightHandModle;
+    public GameObject RightHandModel;
     /// <summary>
     /// 缓存操作PCVR根节点控制脚本
     /// </summary>
@@ -125,8 +125,8 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
         }
         // Each hand must have a child named "Wand". Find returns null otherwise, and reading
         // .gameObject from it throws.
-        LeftHandModle = LeftHand.transform.Find("Wand").gameObject;
-        RightHandModle = RightHand.transform.Find("Wand").gameObject;
+        LeftHandModel = LeftHand.transform.Find("Wand").gameObject;
+        RightHandModel = RightHand.transform.Find("Wand").gameObject;
 
         // The parts are handed to SRPCVRInit before AddComponentsToSimulatorParts, which needs
         // them set. The move components are read only after that call, so they exist to be cached.
@@ -134,8 +134,8 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
         SRSingleton<SRPCVRInit>.Instance.SetCamera(Camera);
         SRSingleton<SRPCVRInit>.Instance.SetLeftHand(LeftHand);
         SRSingleton<SRPCVRInit>.Instance.SetRightHand(RightHand);
-        SRSingleton<SRPCVRInit>.Instance.SetLeftHandModel(LeftHandModle);
-        SRSingleton<SRPCVRInit>.Instance.SetRightHandModel(RightHandModle);
+        SRSingleton<SRPCVRInit>.Instance.SetLeftHandModel(LeftHandModel);
+        SRSingleton<SRPCVRInit>.Instance.SetRightHandModel(RightHandModel);
         SRSingleton<SRPCVRInit>.Instance.AddComponentsToSimulatorParts();
         // Starts in camera mode, with the previous mode equal to the current one.
         _ctrlType = _preCtrlType = SRPCVRCtrlType.CAMER;
@@ -312,11 +312,11 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
         {
             if (index == 1)
             {
-                return LeftHandModle;
+                return LeftHandModel;
             }
             else if (index == 2)
             {
-                return RightHandModle;
+                return RightHandModel;
             }
         }
         else
@@ -409,8 +409,8 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
                 // their saved anchors, not just the active one.
                 if (isResetTransform)
                 {
-                    LeftHandModle.transform.localEulerAngles = new Vector3(0, 0, 0);
-                    RightHandModle.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    LeftHandModel.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    RightHandModel.transform.localEulerAngles = new Vector3(0, 0, 0);
                     LeftHand.transform.position = leftWandObjectForPos.transform.position;
                     RightHand.transform.position = rightWandObjectForPos.transform.position;
                 }
@@ -445,8 +445,8 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
                 Cursor.visible = false;
                 if (isResetTransform)
                 {
-                    LeftHandModle.transform.localEulerAngles = new Vector3(0, 0, 0);
-                    RightHandModle.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    LeftHandModel.transform.localEulerAngles = new Vector3(0, 0, 0);
+                    RightHandModel.transform.localEulerAngles = new Vector3(0, 0, 0);
                     LeftHand.transform.position = leftWandObjectForPos.transform.position;
                     RightHand.transform.position = rightWandObjectForPos.transform.position;
                 }
