@@ -155,7 +155,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
             {
                 phControl = gObject.AddComponent<SRPCVRRotateByPoint>();
             }
-            phControl.ContrllerGo = ctrlGo;
+            phControl.ControllerGo = ctrlGo;
             phControl.RotateType = rType;
             phControl.AxisXRoateDirectType = axisRoateType;
             phControl.RotateSpeed = fSpeed;

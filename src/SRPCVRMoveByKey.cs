@@ -26,12 +26,12 @@ public class SRPCVRMoveByKey : MonoBehaviour
     /// <summary>
     /// 物体控制器
     /// </summary>
-    private GameObject _contrllerGo;
+    private GameObject _controllerGo;
 
     /// <summary>
     /// 物体控制器
     /// </summary>
-    public GameObject ContrllerGo { get => _contrllerGo; set => _contrllerGo = value; }
+    public GameObject ControllerGo { get => _controllerGo; set => _controllerGo = value; }
 
     private void Start()
     {
@@ -106,22 +106,22 @@ public class SRPCVRMoveByKey : MonoBehaviour
     private void MoveObject()
     {
         // With no controller set, the component moves its own object.
-        if (_contrllerGo == null)
+        if (_controllerGo == null)
         {
-            _contrllerGo = this.gameObject;
+            _controllerGo = this.gameObject;
         }
         if (MoveType == SRMoveByKeyType.VERTICAL)
         {
             // The distance per frame is MoveSpeed × axis × unscaled frame time. For example, speed
             // 5, axis 1 and 0.02 s give 0.1 units. Unscaled time keeps movement working when
             // timeScale is 0. Translate moves in local space.
-            _contrllerGo.transform.Translate(Vector3.forward * Input.GetAxis("Vertical") * MoveSpeed * Time.unscaledDeltaTime);
-            _contrllerGo.transform.Translate(Vector3.right * Input.GetAxis("Horizontal") * MoveSpeed * Time.unscaledDeltaTime);
+            _controllerGo.transform.Translate(Vector3.forward * Input.GetAxis("Vertical") * MoveSpeed * Time.unscaledDeltaTime);
+            _controllerGo.transform.Translate(Vector3.right * Input.GetAxis("Horizontal") * MoveSpeed * Time.unscaledDeltaTime);
         }
         else
         {
-            _contrllerGo.transform.Translate(Vector3.up * Input.GetAxis("Vertical") * MoveSpeed * Time.unscaledDeltaTime);
-            _contrllerGo.transform.Translate(Vector3.right * Input.GetAxis("Horizontal") * MoveSpeed * Time.unscaledDeltaTime);
+            _controllerGo.transform.Translate(Vector3.up * Input.GetAxis("Vertical") * MoveSpeed * Time.unscaledDeltaTime);
+            _controllerGo.transform.Translate(Vector3.right * Input.GetAxis("Horizontal") * MoveSpeed * Time.unscaledDeltaTime);
         }
     }
 }

@@ -25,12 +25,12 @@ public class SRPCVRMoveByMouse : MonoBehaviour
     /// <summary>
     /// 物体控制器
     /// </summary>
-    private GameObject _contrllerGo;
+    private GameObject _controllerGo;
 
     /// <summary>
     /// 物体控制器
     /// </summary>
-    public GameObject ContrllerGo { get => _contrllerGo; set => _contrllerGo = value; }
+    public GameObject ControllerGo { get => _controllerGo; set => _controllerGo = value; }
 
     private void Start()
     {
@@ -104,22 +104,22 @@ public class SRPCVRMoveByMouse : MonoBehaviour
     /// </summary>
     private void MoveObject()
     {
-        if (_contrllerGo == null)
+        if (_controllerGo == null)
         {
-            _contrllerGo = this.gameObject;
+            _controllerGo = this.gameObject;
         }
         // Mouse deltas are scaled by the unscaled frame time. A Mouse X of 2 at speed 1 and 0.02 s
         // moves 0.04 units along the local right axis. VERTICAL maps Mouse Y to forward, and any
         // other type maps it to up.
         if (MoveType == SRMoveByKeyType.VERTICAL)
         {
-            ContrllerGo.transform.Translate(Vector3.right * Input.GetAxis("Mouse X") * MoveSpeed * Time.unscaledDeltaTime);
-            ContrllerGo.transform.Translate(Vector3.forward * Input.GetAxis("Mouse Y") * MoveSpeed * Time.unscaledDeltaTime);
+            ControllerGo.transform.Translate(Vector3.right * Input.GetAxis("Mouse X") * MoveSpeed * Time.unscaledDeltaTime);
+            ControllerGo.transform.Translate(Vector3.forward * Input.GetAxis("Mouse Y") * MoveSpeed * Time.unscaledDeltaTime);
         }
         else
         {
-            ContrllerGo.transform.Translate(Vector3.right * Input.GetAxis("Mouse X") * MoveSpeed * Time.unscaledDeltaTime);
-            ContrllerGo.transform.Translate(Vector3.up * Input.GetAxis("Mouse Y") * MoveSpeed * Time.unscaledDeltaTime);
+            ControllerGo.transform.Translate(Vector3.right * Input.GetAxis("Mouse X") * MoveSpeed * Time.unscaledDeltaTime);
+            ControllerGo.transform.Translate(Vector3.up * Input.GetAxis("Mouse Y") * MoveSpeed * Time.unscaledDeltaTime);
         }
     }
 }

@@ -31,12 +31,12 @@ public class SRPCVRRotateByAxis : MonoBehaviour
     /// <summary>
     /// 物体控制器
     /// </summary>
-    private GameObject _contrllerGo;
+    private GameObject _controllerGo;
 
     /// <summary>
     /// 物体控制器
     /// </summary>
-    public GameObject ContrllerGo { get => _contrllerGo; set => _contrllerGo = value; }
+    public GameObject ControllerGo { get => _controllerGo; set => _controllerGo = value; }
 
     private void Start()
     {
@@ -125,9 +125,9 @@ public class SRPCVRRotateByAxis : MonoBehaviour
         // Rotation is the mouse delta times RotateSpeed in degrees, with no frame time applied.
         float rotate_horizontal = Input.GetAxis("Mouse X");
         float rotate_vertical = Input.GetAxis("Mouse Y");
-        if (_contrllerGo == null)
+        if (_controllerGo == null)
         {
-            _contrllerGo = this.gameObject;
+            _controllerGo = this.gameObject;
         }
         switch (RotateType)
         {
@@ -136,52 +136,52 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                     // Pitch is limited to ±45°. Inside that range the mouse rotates freely. One
                     // frame can overshoot past the limit, and the next frame snaps the angle back
                     // to the limit.
-                    float convertXRoateValue = ConvertToNewXRoateValue(_contrllerGo.transform.eulerAngles.x);
+                    float convertXRoateValue = ConvertToNewXRoateValue(_controllerGo.transform.eulerAngles.x);
                     if (Mathf.Abs(convertXRoateValue) <= 45f)
                     {
                         if (AxisYRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                         {
-                            _contrllerGo.transform.Rotate(Vector3.right * rotate_vertical * RotateSpeed);
+                            _controllerGo.transform.Rotate(Vector3.right * rotate_vertical * RotateSpeed);
                         }
                         else
                         {
-                            _contrllerGo.transform.Rotate(Vector3.left * rotate_vertical * RotateSpeed);
+                            _controllerGo.transform.Rotate(Vector3.left * rotate_vertical * RotateSpeed);
                         }
                     }
                     else if (convertXRoateValue < -45f)
                     {
-                        _contrllerGo.transform.eulerAngles = new Vector3(-45f, _contrllerGo.transform.eulerAngles.y, _contrllerGo.transform.eulerAngles.z);
+                        _controllerGo.transform.eulerAngles = new Vector3(-45f, _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
 
                     }
                     else if (convertXRoateValue > 45f)
                     {
-                        _contrllerGo.transform.eulerAngles = new Vector3(45f, _contrllerGo.transform.eulerAngles.y, _contrllerGo.transform.eulerAngles.z);
+                        _controllerGo.transform.eulerAngles = new Vector3(45f, _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
                     }
                 }
                 break;
             case SRRotateType.Y:
-                _contrllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
+                _controllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
                 break;
             case SRRotateType.XY:
                 // Yaw is applied before pitch is read, so the limit check sees this frame's
                 // heading. Within ±45° (plus a 1e-6 tolerance) pitch follows the mouse. Past that
                 // range, pitch is clamped back to ±45° and no mouse pitch is applied that frame.
-                _contrllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
-                float newXRoateValue = ConvertToNewXRoateValue(_contrllerGo.transform.eulerAngles.x);
+                _controllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
+                float newXRoateValue = ConvertToNewXRoateValue(_controllerGo.transform.eulerAngles.x);
                 if (Mathf.Abs(Mathf.Abs(newXRoateValue)) - 45f <= 1e-06f)
                 {
                     if (AxisYRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                     {
-                        _contrllerGo.transform.Rotate(Vector3.right * rotate_vertical * RotateSpeed);
+                        _controllerGo.transform.Rotate(Vector3.right * rotate_vertical * RotateSpeed);
                     }
                     else
                     {
-                        _contrllerGo.transform.Rotate(Vector3.left * rotate_vertical * RotateSpeed);
+                        _controllerGo.transform.Rotate(Vector3.left * rotate_vertical * RotateSpeed);
                     }
                 }
                 else
                 {
-                    _contrllerGo.transform.eulerAngles = new Vector3(Mathf.Clamp(newXRoateValue, -45f, 45f), _contrllerGo.transform.eulerAngles.y, _contrllerGo.transform.eulerAngles.z);
+                    _controllerGo.transform.eulerAngles = new Vector3(Mathf.Clamp(newXRoateValue, -45f, 45f), _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
                 }
                 break;
         }

@@ -32,12 +32,12 @@ public class SRPCVRRotateByPoint : MonoBehaviour
     /// <summary>
     /// 物体控制器
     /// </summary>
-    private GameObject _contrllerGo;
+    private GameObject _controllerGo;
 
     /// <summary>
     /// 物体控制器
     /// </summary>
-    public GameObject ContrllerGo { get => _contrllerGo; set => _contrllerGo = value; }
+    public GameObject ControllerGo { get => _controllerGo; set => _controllerGo = value; }
 
     private void Start()
     {
@@ -121,9 +121,9 @@ public class SRPCVRRotateByPoint : MonoBehaviour
     {
         float rotate_horizontal = Input.GetAxis("Mouse X");
         float rotate_vertical = Input.GetAxis("Mouse Y");
-        if (_contrllerGo == null)
+        if (_controllerGo == null)
         {
-            _contrllerGo = this.gameObject;
+            _controllerGo = this.gameObject;
         }
         // RotateAround about the object's own position turns it in place around world axes taken
         // from its current local axes. The mouse delta times RotateSpeed gives degrees per frame.
@@ -132,30 +132,30 @@ public class SRPCVRRotateByPoint : MonoBehaviour
             case SRRotateType.X:
                 if (AxisXRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                 {
-                    _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.right, RotateSpeed * rotate_vertical);
+                    _controllerGo.transform.RotateAround(_controllerGo.transform.position, _controllerGo.transform.right, RotateSpeed * rotate_vertical);
                 }
                 else
                 {
-                    _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, -_contrllerGo.transform.right, RotateSpeed * rotate_vertical);
+                    _controllerGo.transform.RotateAround(_controllerGo.transform.position, -_controllerGo.transform.right, RotateSpeed * rotate_vertical);
                 }
 
                 break;
             case SRRotateType.Y:
                 // Horizontal mouse movement yaws the object around its up axis.
-                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.up, RotateSpeed * rotate_horizontal);
+                _controllerGo.transform.RotateAround(_controllerGo.transform.position, _controllerGo.transform.up, RotateSpeed * rotate_horizontal);
                 break;
             case SRRotateType.XY:
                 // Pitch is applied first, so the yaw that follows uses the up axis after that
                 // pitch.
                 if (AxisXRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                 {
-                    _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.right, RotateSpeed * rotate_vertical);
+                    _controllerGo.transform.RotateAround(_controllerGo.transform.position, _controllerGo.transform.right, RotateSpeed * rotate_vertical);
                 }
                 else
                 {
-                    _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, -_contrllerGo.transform.right, RotateSpeed * rotate_vertical);
+                    _controllerGo.transform.RotateAround(_controllerGo.transform.position, -_controllerGo.transform.right, RotateSpeed * rotate_vertical);
                 }
-                _contrllerGo.transform.RotateAround(_contrllerGo.transform.position, _contrllerGo.transform.up, RotateSpeed * rotate_horizontal);
+                _controllerGo.transform.RotateAround(_controllerGo.transform.position, _controllerGo.transform.up, RotateSpeed * rotate_horizontal);
                 break;
         }
     }
