@@ -54,13 +54,13 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
     public void AddComponentsToSimulatorParts()
     {
         //指针参数可设置
-        AddRoateByAxisComponent(_cameraRoot, SRInputDeviceLib.SRRotateType.Y, true, 1, SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION,
+        AddRotateByAxisComponent(_cameraRoot, SRInputDeviceLib.SRRotateType.Y, true, 1, SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION,
                                 new SRKeyCodeDataGroup[]
                                  {
                                  });
 
 
-        AddRoateByAxisComponent(_cameraGo, SRInputDeviceLib.SRRotateType.X, true, 1, SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION,
+        AddRotateByAxisComponent(_cameraGo, SRInputDeviceLib.SRRotateType.X, true, 1, SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION,
                                 new SRKeyCodeDataGroup[]
                                  {
                                  });
@@ -68,7 +68,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
 
         // Hands rotate about their model only while LeftShift or the left mouse button is held;
         // they start disabled.
-        AddRoateByPointComponent(_lefthand, SRInputDeviceLib.SRRotateType.XY, _lefthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
+        AddRotateByPointComponent(_lefthand, SRInputDeviceLib.SRRotateType.XY, _lefthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
                                 new SRKeyCodeDataGroup[]
                                  {
                                      new SRKeyCodeDataGroup
@@ -84,7 +84,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
                                  });
 
 
-        AddRoateByPointComponent(_righthand, SRInputDeviceLib.SRRotateType.XY, _righthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
+        AddRotateByPointComponent(_righthand, SRInputDeviceLib.SRRotateType.XY, _righthandModel, false, 10f, SRAxisXRotateDirectType.THESAMEDIRECTION,
                               new SRKeyCodeDataGroup[]
                                 {
                                      new SRKeyCodeDataGroup
@@ -125,7 +125,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
 
 
 
-    private void AddRoateByAxisComponent(GameObject gObject, SRInputDeviceLib.SRRotateType rType, bool flag = true, float fSpeed = 1f, SRInputDeviceLib.SRAxisXRotateDirectType axisRoateType = SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION, params SRKeyCodeDataGroup[] keycodes)
+    private void AddRotateByAxisComponent(GameObject gObject, SRInputDeviceLib.SRRotateType rType, bool flag = true, float fSpeed = 1f, SRInputDeviceLib.SRAxisXRotateDirectType axisRotateType = SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION, params SRKeyCodeDataGroup[] keycodes)
     {
         if (gObject != null)
         {
@@ -138,14 +138,14 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
             }
 
             phControl.RotateType = rType;
-            phControl.AxisYRoateDirectType = axisRoateType;
+            phControl.AxisYRoateDirectType = axisRotateType;
             phControl.RotateSpeed = fSpeed;
             phControl.SetKeyCodesToCtrlRotate(keycodes);
             phControl.Enable = flag;
         }
     }
 
-    private void AddRoateByPointComponent(GameObject gObject, SRInputDeviceLib.SRRotateType rType, GameObject ctrlGo, bool flag = true, float fSpeed = 5f, SRInputDeviceLib.SRAxisXRotateDirectType axisRoateType = SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION, params SRKeyCodeDataGroup[] keycodes)
+    private void AddRotateByPointComponent(GameObject gObject, SRInputDeviceLib.SRRotateType rType, GameObject ctrlGo, bool flag = true, float fSpeed = 5f, SRInputDeviceLib.SRAxisXRotateDirectType axisRotateType = SRInputDeviceLib.SRAxisXRotateDirectType.OPPOSITEDIRECTION, params SRKeyCodeDataGroup[] keycodes)
     {
         if (gObject != null)
         {
@@ -157,7 +157,7 @@ class SRPCVRInit : SRSingleton<SRPCVRInit>
             }
             phControl.ControllerGo = ctrlGo;
             phControl.RotateType = rType;
-            phControl.AxisXRoateDirectType = axisRoateType;
+            phControl.AxisXRoateDirectType = axisRotateType;
             phControl.RotateSpeed = fSpeed;
             phControl.SetKeyCodesToCtrlRotate(keycodes);
             phControl.Enable = flag;

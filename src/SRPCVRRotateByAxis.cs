@@ -136,8 +136,8 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                     // Pitch is limited to ±45°. Inside that range the mouse rotates freely. One
                     // frame can overshoot past the limit, and the next frame snaps the angle back
                     // to the limit.
-                    float convertXRoateValue = ConvertToNewXRoateValue(_controllerGo.transform.eulerAngles.x);
-                    if (Mathf.Abs(convertXRoateValue) <= 45f)
+                    float convertXRotateValue = ConvertToNewXRotateValue(_controllerGo.transform.eulerAngles.x);
+                    if (Mathf.Abs(convertXRotateValue) <= 45f)
                     {
                         if (AxisYRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                         {
@@ -148,12 +148,12 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                             _controllerGo.transform.Rotate(Vector3.left * rotate_vertical * RotateSpeed);
                         }
                     }
-                    else if (convertXRoateValue < -45f)
+                    else if (convertXRotateValue < -45f)
                     {
                         _controllerGo.transform.eulerAngles = new Vector3(-45f, _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
 
                     }
-                    else if (convertXRoateValue > 45f)
+                    else if (convertXRotateValue > 45f)
                     {
                         _controllerGo.transform.eulerAngles = new Vector3(45f, _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
                     }
@@ -167,8 +167,8 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                 // heading. Within ±45° (plus a 1e-6 tolerance) pitch follows the mouse. Past that
                 // range, pitch is clamped back to ±45° and no mouse pitch is applied that frame.
                 _controllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
-                float newXRoateValue = ConvertToNewXRoateValue(_controllerGo.transform.eulerAngles.x);
-                if (Mathf.Abs(Mathf.Abs(newXRoateValue)) - 45f <= 1e-06f)
+                float newXRotateValue = ConvertToNewXRotateValue(_controllerGo.transform.eulerAngles.x);
+                if (Mathf.Abs(Mathf.Abs(newXRotateValue)) - 45f <= 1e-06f)
                 {
                     if (AxisYRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                     {
@@ -181,7 +181,7 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                 }
                 else
                 {
-                    _controllerGo.transform.eulerAngles = new Vector3(Mathf.Clamp(newXRoateValue, -45f, 45f), _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
+                    _controllerGo.transform.eulerAngles = new Vector3(Mathf.Clamp(newXRotateValue, -45f, 45f), _controllerGo.transform.eulerAngles.y, _controllerGo.transform.eulerAngles.z);
                 }
                 break;
         }
@@ -191,7 +191,7 @@ public class SRPCVRRotateByAxis : MonoBehaviour
     /// becomes −10 and 30 stays 30. Transform euler X lies in 0 to 360, so the negative branches
     /// only cover other callers.
     /// </summary>
-    private float ConvertToNewXRoateValue(float xRotateValue)
+    private float ConvertToNewXRotateValue(float xRotateValue)
     {
         float newXRotateValue = xRotateValue % 360;
         if (newXRotateValue % 360 >= 180 && newXRotateValue < 360)
