@@ -71,18 +71,18 @@ static class SRPCVRHelper
     /// Strips the lower-cased prefix anywhere in the string, not just at the start; "pcvr_a"
     /// becomes "a".
     /// </summary>
-    public static string ToKeyName(this string vlKeyname, string preSuffix = "pcvr_")
+    public static string ToKeyName(this string vlKeyname, string prefix = "pcvr_")
     {
-        return vlKeyname.Replace(preSuffix.ToLower(), null);
+        return vlKeyname.Replace(prefix.ToLower(), null);
     }
 
 
     /// <summary>
     /// Builds the reverse of ToKeyName, e.g. KeyCode.A with the default prefix gives "pcvr_a".
     /// </summary>
-    public static string ToVLKeyName(this KeyCode keyname, string preSuffix = "pcvr_")
+    public static string ToVLKeyName(this KeyCode keyname, string prefix = "pcvr_")
     {
-        return preSuffix.ToLower() + keyname;
+        return prefix.ToLower() + keyname;
     }
 
 }
@@ -128,10 +128,10 @@ public class SRDevicePCVRKeyCode : ISRDeviceKeyCode
         {
             // Pairs entries by position, so pcKeyName must list names in the same order as the
             // filtered enum values and hold at least as many; a shorter array throws here.
-            var keycodeIfo = new PCVRKeyCodeInfo(keyCodes[i], SRVLKeyName.pcKeyName[i], (KeyCode)keyCodes[i]);
-            if (!keyCodeInfos.Contains(keycodeIfo))
+            var keycodeInfo = new PCVRKeyCodeInfo(keyCodes[i], SRVLKeyName.pcKeyName[i], (KeyCode)keyCodes[i]);
+            if (!keyCodeInfos.Contains(keycodeInfo))
             {
-                keyCodeInfos.Add(keycodeIfo);
+                keyCodeInfos.Add(keycodeInfo);
             }
         }
     }
