@@ -182,7 +182,7 @@ public class SRDevicePCVRCamera : ISRDeviceMainInput
             {
                 return;
             }
-            m_root = GameObject.Instantiate(assetGo) as GameObject;
+            m_root = GameObject.Instantiate(assetGo);
             m_root.name = ROOTNAME;
             // Keeps the rig alive across scene loads.
             GameObject.DontDestroyOnLoad(m_root);

@@ -66,7 +66,7 @@ public class SRDevicePCVRInput : SRDeviceInputBase
        DependencyInjection.Container.ResolveKeyed<ISRDeviceMainInput>("SRDevicePCVRInput"));
 
         ISRDeviceKeyCode _keyCodeDevice = DependencyInjection.Container.ResolveKeyed<ISRDeviceKeyCode>("SRDevicePCVRInput");
-        SRVLInputManager.GetActiveDevicePartManager()?.AddDevicePart<ISRDeviceKeyCode>((_keyCodeDevice));
+        SRVLInputManager.GetActiveDevicePartManager()?.AddDevicePart<ISRDeviceKeyCode>(_keyCodeDevice);
 
         ISRDeviceGamePad _gamePad = DependencyInjection.Container.ResolveKeyed<ISRDeviceGamePad>("SRDevicePCVRInput");
         // Two separate gamepad instances are resolved. IDs 1 and 2 match the left and right
@@ -87,15 +87,14 @@ public class SRDevicePCVRInput : SRDeviceInputBase
     {
         base.Update();
         var ls = SRVLInputManager.GetActiveDevicePartManager()?.GetDevicePartsByType<ISRDeviceGamePad>();
-        // Each part is cast to ISRDeviceGamePad, and Process runs once per frame per pad; with no
-        // active part manager there is no pad.
+        // Process runs once per frame per pad; with no active part manager there is no pad.
         if (ls == null)
         {
             return;
         }
         foreach (var gamePad in ls)
         {
-            ((ISRDeviceGamePad)gamePad).Process();
+            gamePad.Process();
         }
     }
 

@@ -148,15 +148,15 @@ class SRPCVRDevice:SRSingleton<SRPCVRDevice>
         // the rig is now.
         wandsObjectForPos = new GameObject("HandRoot[ForPosReset]");
         wandsObjectForPos.transform.parent = CameraRoot.transform;
-        wandsObjectForPos.transform.position = new Vector3(CameraRoot.transform.position.x, CameraRoot.transform.position.y, CameraRoot.transform.position.z);
+        wandsObjectForPos.transform.position = CameraRoot.transform.position;
 
         leftWandObjectForPos = new GameObject("leftwand");
         leftWandObjectForPos.transform.parent = wandsObjectForPos.transform;
-        leftWandObjectForPos.transform.position = new Vector3(LeftHand.transform.position.x, LeftHand.transform.position.y, LeftHand.transform.position.z);
+        leftWandObjectForPos.transform.position = LeftHand.transform.position;
 
         rightWandObjectForPos = new GameObject("rightwand");
         rightWandObjectForPos.transform.parent = wandsObjectForPos.transform;
-        rightWandObjectForPos.transform.position = new Vector3(RightHand.transform.position.x, RightHand.transform.position.y, RightHand.transform.position.z);
+        rightWandObjectForPos.transform.position = RightHand.transform.position;
 
         // SRPCVRSetup drives Update every frame through this singleton. The null check keeps a
         // second Start from adding another one and running Update twice per frame.

@@ -46,7 +46,7 @@ static class SRPCVRInput
         {
             // Scans every key code up to Mouse6, skipping ignored keys, so holding only W reports
             // no key pressed.
-            for (int i = 0x0; i <= (int)(KeyCode.Mouse6); i++)
+            for (int i = 0; i <= (int)KeyCode.Mouse6; i++)
             {
                 KeyCode ekey = (KeyCode)i;
                 if (Input.GetKey(ekey))
@@ -76,7 +76,7 @@ static class SRPCVRInput
     {
         get
         {
-            for (int i = 0x0; i <= (int)(KeyCode.Mouse6); i++)
+            for (int i = 0; i <= (int)KeyCode.Mouse6; i++)
             {
                 KeyCode ekey = (KeyCode)i;
                 if (Input.GetKeyDown(ekey))

@@ -228,7 +228,7 @@ class SRPCVRPad : ISRDeviceGamePad
         {
             Debug.DrawRay(gameobject.transform.position, gameobject.transform.forward * 100, Color.blue);
             // The ray starts at the hand position and points along its forward axis.
-            return new Ray(new Vector3(gameobject.transform.position.x, gameobject.transform.position.y, gameobject.transform.position.z), gameobject.transform.forward);
+            return new Ray(gameobject.transform.position, gameobject.transform.forward);
         }
 
         return null;

@@ -168,7 +168,7 @@ public class SRPCVRRotateByAxis : MonoBehaviour
                 // range, pitch is clamped back to ±45° and no mouse pitch is applied that frame.
                 _controllerGo.transform.Rotate(Vector3.up * rotate_horizontal * RotateSpeed);
                 float newXRotateValue = ConvertToNewXRotateValue(_controllerGo.transform.eulerAngles.x);
-                if (Mathf.Abs(Mathf.Abs(newXRotateValue)) - 45f <= 1e-06f)
+                if (Mathf.Abs(newXRotateValue) - 45f <= 1e-06f)
                 {
                     if (AxisYRoateDirectType == SRAxisXRotateDirectType.THESAMEDIRECTION)
                     {
@@ -194,7 +194,7 @@ public class SRPCVRRotateByAxis : MonoBehaviour
     private float ConvertToNewXRotateValue(float xRotateValue)
     {
         float newXRotateValue = xRotateValue % 360;
-        if (newXRotateValue % 360 >= 180 && newXRotateValue < 360)
+        if (newXRotateValue >= 180 && newXRotateValue < 360)
         {
             return newXRotateValue - 360;
         }
