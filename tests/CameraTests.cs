@@ -7,7 +7,7 @@ using Xunit;
 public class CameraTests : World
 {
     /// <summary>
-    /// J4: the camera API moves, turns and scales the root, the head and the rig.
+    /// The camera API moves, turns and scales the root, the head and the rig.
     /// </summary>
     [Fact]
     public void CameraApiSetsAndReadsTheRig()
@@ -56,7 +56,7 @@ public class CameraTests : World
     }
 
     /// <summary>
-    /// J4 before the rig exists: each setter gives false and each getter zero.
+    /// The camera API before the rig exists: each setter gives false and each getter zero.
     /// </summary>
     [Fact]
     public void CameraApiWithoutRigGivesFalseAndZero()
@@ -80,7 +80,7 @@ public class CameraTests : World
     }
 
     /// <summary>
-    /// J5: SetCamera takes an object whose Camera is on it or on a child; Show and Hide toggle the
+    /// SetCamera takes an object whose Camera is on it or on a child; Show and Hide toggle the
     /// camera object; the raycasters move to a newly set camera.
     /// </summary>
     [Fact]
@@ -118,7 +118,7 @@ public class CameraTests : World
     }
 
     /// <summary>
-    /// J6: the stereo settings go to the camera and read back; with no camera, the defaults.
+    /// The stereo settings go to the camera and read back; with no camera, the defaults.
     /// </summary>
     [Fact]
     public void StereoSettingsReadBackThroughTheCamera()

@@ -30,7 +30,7 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J9: Alt goes camera, right hand, camera, resetting the hands; Tab flips hands outside camera
+    /// Alt goes camera, right hand, camera, resetting the hands; Tab flips hands outside camera
     /// mode; a left click locks and hides the cursor.
     /// </summary>
     [Fact]
@@ -63,7 +63,7 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J10: the keys move the rig up/down and sideways, 5 units a second, 10 while Shift is held.
+    /// The keys move the rig up/down and sideways, 5 units a second, 10 while Shift is held.
     /// </summary>
     [Fact]
     public void KeysMoveTheRig()
@@ -83,7 +83,7 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J11: Mouse X turns the rig; mouse up looks up; the pitch is held within 45 degrees.
+    /// Mouse X turns the rig; mouse up looks up; the pitch is held within 45 degrees.
     /// </summary>
     [Fact]
     public void MouseTurnsTheRigAndPitchesTheCamera()
@@ -102,7 +102,7 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J12: the mouse moves the active hand, along forward/right while Ctrl is held; Shift freezes
+    /// The mouse moves the active hand, along forward/right while Ctrl is held; Shift freezes
     /// the left hand, Shift with the left button the right hand.
     /// </summary>
     [Fact]
@@ -134,7 +134,7 @@ public class ControlTests : World
     }
 
     /// <summary>
-    /// J13: with Shift and the left button held, the mouse turns the active hand's model: up and
+    /// With Shift and the left button held, the mouse turns the active hand's model: up and
     /// down pitch it, left and right yaw it about its own up axis (XY and Y modes).
     /// </summary>
     [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 public class DeviceTests : World
 {
     /// <summary>
-    /// J1: activating the device fills its part manager.
+    /// Activating the device fills its part manager.
     /// </summary>
     [Fact]
     public void ActivatingRegistersTheCameraTheKeysAndTwoPads()
@@ -24,7 +24,7 @@ public class DeviceTests : World
     }
 
     /// <summary>
-    /// J2: Init loads the bundle, names the root and starts the device on the rig.
+    /// Init loads the bundle, names the root and starts the device on the rig.
     /// </summary>
     [Fact]
     public void InitLoadsTheBundleAndStartsTheDevice()
@@ -53,7 +53,7 @@ public class DeviceTests : World
     }
 
     /// <summary>
-    /// J2's error paths: with no rig in the scene the device logs and adds nothing; with no bundle
+    /// Init's error paths: with no rig in the scene the device logs and adds nothing; with no bundle
     /// file there is no root and no callback.
     /// </summary>
     [Fact]
@@ -94,7 +94,7 @@ public class DeviceTests : World
     }
 
     /// <summary>
-    /// J3: InitSDK puts the rig under the root and builds the camera's raycasters.
+    /// InitSDK puts the rig under the root and builds the camera's raycasters.
     /// </summary>
     [Fact]
     public void InitSdkPutsTheRigUnderTheRootWithItsRaycasters()
@@ -122,7 +122,7 @@ public class DeviceTests : World
     }
 
     /// <summary>
-    /// J7: Destroy, deferred to the frame's end or immediate, removes the device and the root.
+    /// Destroy, deferred to the frame's end or immediate, removes the device and the root.
     /// </summary>
     [Fact]
     public void DestroyRemovesTheDeviceAndTheRoot()

@@ -6,7 +6,7 @@ using Xunit;
 public class GamePadTests : World
 {
     /// <summary>
-    /// J8: the gamepads are bound to the wands, find their models, and give positions, rays and
+    /// The gamepads are bound to the wands, find their models, and give positions, rays and
     /// controller indexes.
     /// </summary>
     [Fact]

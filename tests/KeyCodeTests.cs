@@ -9,7 +9,7 @@ using Xunit;
 public class KeyCodeTests
 {
     /// <summary>
-    /// J14: the key input the application sees, resolved as the framework resolves it.
+    /// The key input the application sees, resolved as the framework resolves it.
     /// </summary>
     [Fact]
     public void KeysSeenByTheApplicationHideTheSimulatorKeys()
